@@ -8,5 +8,5 @@ namespace DiskCardGame
         public string description;
     }
 
-    public enum Language { English, Russian }
+    public enum Language { Russian }
 }
